@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ExitForMenuPanel : Panel {
+
+    public void OnMenuBtnClick()
+    {
+        CustomLevelLoader.LoadSceneByName("Menu", true);
+    }
+    
+}
