@@ -15,7 +15,8 @@ public class EndGamePanel : Panel
         endGameText.Init();
         scoreText.text = GameController.ScorePlayer.ToString();
 
-        // Winning story mode deletes its save and wave keys and marks the story as finished.
+        // Winning story mode deletes its save and wave keys, marks the story as finished and keeps
+        // Player.OnDestroy from saving the finished run.
         if (GameController.IsWin)
         {
             if (GameController.currentGameMode == GameController.GameModes.History)
@@ -23,6 +24,7 @@ public class EndGamePanel : Panel
                 PlayerPrefsHelper.DeleteKey(GameController.LAST_WAVE);
                 PlayerPrefsHelper.DeleteKey(GameController.SAVE_HISTORY);
                 PlayerPrefsHelper.SetBool(GameController.END_HISTORY_GAME, true);
+                Player.RestartGame = true;
             }            
             this.EndGameSound.clip = this.WinAudioClip;
         }
@@ -32,8 +34,8 @@ public class EndGamePanel : Panel
         }
 
         this.EndGameSound.Play();
-        // Every mode posts its score to the survival leaderboard.
-        LeaderboardHandler.SendScore(GameController.SURV_LEADERBOARD_NAME, GameController.ScorePlayer);
+        // Gift delivery posts its score to the gift leaderboard, the other modes to the survival one.
+        LeaderboardHandler.SendScore(GameController.currentGameMode == GameController.GameModes.Gift_Delivery ? GameController.GIFT_LEADERBOARD_NAME : GameController.SURV_LEADERBOARD_NAME, GameController.ScorePlayer);
         base.OpenPanel();
     }
 

@@ -24,7 +24,7 @@ public static class GameController {
     public static GameModes currentGameMode;
     public static bool IsWin = false;
     /// <summary>
-    /// Set by any damage; Player.Start resets it to false.
+    /// Set by any damage; Player.Start and the end of each wave reset it to false.
     /// </summary>
     public static bool TakingDamage;
     public const string HEALTH_BOX = "HealthBox";

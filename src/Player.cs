@@ -30,12 +30,12 @@ public class Player : MonoBehaviour
     /// </summary>
     public static bool RestartGame;
     /// <summary>
-    /// Static, so the delivered count carries over a scene reload unless something else resets it.
+    /// Static; Awake resets it to 0 on every load, as it does RestartGame.
     /// </summary>
     public static int deliverGift;
     /// <summary>
-    /// Raised with true when a gift is picked up and false when it is delivered; it throws if
-    /// nothing is subscribed.
+    /// Raised with true when a gift is picked up and false when it is delivered, when something is
+    /// subscribed.
     /// </summary>
     public static event Action<bool> UseGift;
 
@@ -91,8 +91,8 @@ public class Player : MonoBehaviour
     public static SetDamageEventHandle onSetDamage;
 
     /// <summary>
-    /// Setting health resizes the bar, ends the game at zero or below, toggles the low-health blink
-    /// and caps the value at 100.
+    /// Setting health caps the value at 100, resizes the bar, ends the game at zero or below and
+    /// toggles the low-health blink.
     /// </summary>
     public float Health
     {
@@ -100,10 +100,14 @@ public class Player : MonoBehaviour
         set
         {
             health = value;
+
+            if (health > MAX_HEALTH)
+            {
+                health = 100;
+            }
+
             // Bar width is proportional to health, e.g. 40 health on a 200-wide bar gives 80.
             float sizeDelta = health / Player.MAX_HEALTH;
-            // The bar is resized before the cap below, so a value over 100 briefly draws a bar
-            // wider than full.
             this.healthImg.rectTransform.sizeDelta = new Vector2(this.widthHealth * sizeDelta, this.healthImg.rectTransform.sizeDelta.y);
 
             if (health <= 0)
@@ -129,11 +133,6 @@ public class Player : MonoBehaviour
                     // fully opaque when blinking stops.
                     this.healthAlphaGroup.alpha = 1.0f;
                 }
-            }
-
-            if (health > MAX_HEALTH)
-            {
-                health = 100;
             }
         }
     }
@@ -196,6 +195,7 @@ public class Player : MonoBehaviour
         weapons.Add(Grenade);
 
         RestartGame = false;
+        deliverGift = 0;
         // The bar's full width is read before any Health assignment, because the setter scales
         // against it.
         this.widthHealth = this.healthImg.rectTransform.sizeDelta.x;
@@ -414,14 +414,13 @@ public class Player : MonoBehaviour
     private void SavePlayerData()
     {
         this.playerData.IdWeapon = idWeapon;
-        // grenadeCount is written here, but Start restores grenades from the last weapon entry,
-        // not from this field.
-        this.playerData.GrenadeCount = this.grenadeCount;
+        this.playerData.GrenadeCount = this.Grenade.CurrWeaponData.BulletCount;
         this.playerData.SaveTransform(this.transform);
         this.playerData.Armor = Armor;
         this.playerData.Health = this.Health;
         this.playerData.ScorePlayer = GameController.ScorePlayer;
 
+        this.playerData.AllWeaponData.Clear();
         for (int i = 0; i < allWeapons.Count; i++)
         {
             playerData.AddWeapon(allWeapons[i].CurrWeaponData);
@@ -506,7 +505,10 @@ public class Player : MonoBehaviour
                     other.gameObject.SetActive(false);
                     giftAudioSource.clip = setGiftGO;
                     giftAudioSource.Play();
-                    UseGift(true);
+                    if (UseGift != null)
+                    {
+                        UseGift(true);
+                    }
                 }
                 break;
             // Delivery scores GIFT_SCORE and destroys the carried gift object that was hidden at
@@ -522,7 +524,10 @@ public class Player : MonoBehaviour
                     Debug.LogError(GameController.ScorePlayer);
                     Destroy(giftEquip);
                     giftEquip = null;
-                    UseGift(false);
+                    if (UseGift != null)
+                    {
+                        UseGift(false);
+                    }
                     deliverGift++;
                     giftCountText.text = deliverGift.ToString();
                 }
@@ -630,13 +635,11 @@ public class Player : MonoBehaviour
 
     /// <summary>
     /// Called at the end of each wave. It grants achievements for ending with 10 or less health,
-    /// for taking no damage, and for using exactly one weapon, then clears the usage flags for the
-    /// next wave.
+    /// for taking no damage, and for using exactly one weapon, then clears the usage and damage flags
+    /// for the next wave.
     /// </summary>
     void CheckAchievment()
     {
-        // The first check uses TakingDamage, which is reset only in Start, so once set it stays
-        // true for the rest of the scene.
         if ((float)((float)Health / 100f) * 100 <= 10 && AchievmentController.Instanse != null)
         {
             AchievmentController.Instanse["SlipperyGuy"].SetValue(1);
@@ -658,6 +661,7 @@ public class Player : MonoBehaviour
         {
             weapons[i].isUseCurrentWave = false;
         }
+        GameController.TakingDamage = false;
 
         return;
     }

@@ -85,8 +85,7 @@ public class Weapon : MonoBehaviour {
     }
 
     /// <summary>
-    /// Melee weapons ignore ammo, yet the count is still decremented for them, so a melee count can
-    /// go negative.
+    /// Melee weapons ignore ammo; the others spend one round an attack.
     /// </summary>
     public void Attack()
     {
@@ -102,7 +101,10 @@ public class Weapon : MonoBehaviour {
             attack = true;
             isUseCurrentWave = true;
             weaponAnim.SetBool(attackId, true);
-            CurrWeaponData.BulletCount--;
+            if (!isMeleeWeapon)
+            {
+                CurrWeaponData.BulletCount--;
+            }
         }
     }
 

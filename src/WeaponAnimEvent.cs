@@ -15,10 +15,8 @@ public class WeaponAnimEvent : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// Leaves the attack flag set, unlike EndAttack.
-    /// </summary>
     private void EndMeleeAttack() {
+        this.rootWeapon.attack = false;
         rootWeapon.weaponAnim.SetBool(rootWeapon.attackId, false);
         rootWeapon.UpdateTextInfo();
     }
