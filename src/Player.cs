@@ -25,7 +25,7 @@ public class Player : MonoBehaviour
     private float armor;
 
     /// <summary>
-    /// Set by the pause panel's restart so that OnDestroy does not save the run being thrown away;
+    /// Set by the pause panel's restart and by a won story so that OnDestroy does not save the run;
     /// Awake resets it to false on every load.
     /// </summary>
     public static bool RestartGame;
