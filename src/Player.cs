@@ -58,7 +58,6 @@ public class Player : MonoBehaviour
     private Weapon currentWeapon;
     private PlayerData playerData;
     private int idWeapon;
-    private int grenadeCount;
     [SerializeField]
     private GameObject grenadePrefab;
     [SerializeField]
