@@ -651,7 +651,7 @@ public class Player : MonoBehaviour
 
         var waepons = weapons.Where(weap => weap.isUseCurrentWave == true);
         // The single-weapon achievement is skipped when that weapon has an empty achievement key.
-        if ((waepons.Count() == 1) && (waepons.First().KeyAchievment != string.Empty))
+        if ((waepons.Count() == 1) && (waepons.First().KeyAchievment != string.Empty) && AchievmentController.Instanse != null)
         {
             AchievmentController.Instanse[waepons.First().KeyAchievment].SetValue(1);
         }
