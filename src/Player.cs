@@ -116,7 +116,7 @@ public class Player : MonoBehaviour
             }
 
             // The divide and multiply by 100 cancel out, so this is simply health below 25.
-            if (((float)health / 100f) * 100f < 25)
+            if ((health / 100f) * 100f < 25)
             {
                 if (!this.healthAlph)
                 {
@@ -400,7 +400,7 @@ public class Player : MonoBehaviour
         {
             // Spawns 2 units above the player's origin and throws it along the camera's forward
             // direction, plus a fixed offset.
-            GameObject Grenade = (GameObject)Instantiate(grenadePrefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.identity);
+            GameObject Grenade = Instantiate(grenadePrefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.identity);
             Grenade.GetComponent<Rigidbody>().AddForce(PlayerCam.transform.forward * 500 + grenadeAddForce);
             this.Grenade.CurrWeaponData.BulletCount--;
             this.Grenade.UpdateTextInfo();
@@ -639,7 +639,7 @@ public class Player : MonoBehaviour
     /// </summary>
     void CheckAchievment()
     {
-        if ((float)((float)Health / 100f) * 100 <= 10 && AchievmentController.Instanse != null)
+        if ((Health / 100f) * 100 <= 10 && AchievmentController.Instanse != null)
         {
             AchievmentController.Instanse["SlipperyGuy"].SetValue(1);
         }

@@ -43,7 +43,7 @@ public class WeaponAnimEvent : MonoBehaviour {
     }
 
     private void RocketAttack() {
-        GameObject rocket = (GameObject)Instantiate(rootWeapon.rocketPrefab, rootWeapon.rocketGo.transform.position, rootWeapon.rocketGo.transform.rotation);
+        GameObject rocket = Instantiate(rootWeapon.rocketPrefab, rootWeapon.rocketGo.transform.position, rootWeapon.rocketGo.transform.rotation);
         // Aims up to 1000 units along the crosshair; a miss gives zero, which makes the rocket fly
         // straight.
         rocket.GetComponent<RocketGrenade>().target = Player.GetShotPosition(1000f);
