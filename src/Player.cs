@@ -102,7 +102,7 @@ public class Player : MonoBehaviour
 
             if (health > MAX_HEALTH)
             {
-                health = 100;
+                health = MAX_HEALTH;
             }
 
             // Bar width is proportional to health, e.g. 40 health on a 200-wide bar gives 80.
@@ -115,8 +115,8 @@ public class Player : MonoBehaviour
                 UIController.SetCurPanelState(UIController.TypePanels.EndGame);
             }
 
-            // The divide and multiply by 100 cancel out, so this is simply health below 25.
-            if ((health / 100f) * 100f < 25)
+            // Below 25 percent of full health.
+            if ((health / MAX_HEALTH) * 100f < 25)
             {
                 if (!this.healthAlph)
                 {
@@ -148,7 +148,7 @@ public class Player : MonoBehaviour
 
             if (armor > MAX_ARMOR)
             {
-                armor = 100;
+                armor = MAX_ARMOR;
             }
 
             armorSlider.value = armor;
@@ -254,8 +254,8 @@ public class Player : MonoBehaviour
                 this.playerData = new PlayerData();
                 GameController.ScorePlayer = 0;
                 this.idWeapon = 0;
-                this.Armor = 100;
-                this.Health = 100;
+                this.Armor = MAX_ARMOR;
+                this.Health = MAX_HEALTH;
                 this.Grenade.CurrWeaponData.BulletCount = 0;
                 this.SavePlayerData();
             }
@@ -264,8 +264,8 @@ public class Player : MonoBehaviour
         {
             GameController.ScorePlayer = 0;
             this.idWeapon = 0;
-            this.Armor = 100;
-            this.Health = 100;
+            this.Armor = MAX_ARMOR;
+            this.Health = MAX_HEALTH;
             this.Grenade.CurrWeaponData.BulletCount = 0;
         }
 
@@ -278,7 +278,7 @@ public class Player : MonoBehaviour
         // currentWeapon is still null here, so the switch always runs; it deactivates the weapon
         // at idWeapon, which is the same one it then activates.
         SwitchWeapon(this.idWeapon, false);
-        this.armorSlider.maxValue = 100;
+        this.armorSlider.maxValue = MAX_ARMOR;
         this.armorSlider.value = this.Armor;
         onSetDamage += SetDamage;
 
@@ -443,13 +443,13 @@ public class Player : MonoBehaviour
             case GameController.HEALTH_BOX:
                 addItemSource.clip = addHealthClip;
                 addItemSource.Play();
-                Health = 100;
+                Health = MAX_HEALTH;
                 GenerateOtherItem.Instance.DesroyItem(other.gameObject);
                 Destroy(other.gameObject);
                 break;
 
             case GameController.ARMOR_BOX:
-                Armor = 100;
+                Armor = MAX_ARMOR;
                 addItemSource.clip = addArmorClip;
                 addItemSource.Play();
                 GenerateOtherItem.Instance.DesroyItem(other.gameObject);
@@ -639,7 +639,7 @@ public class Player : MonoBehaviour
     /// </summary>
     void CheckAchievment()
     {
-        if ((Health / 100f) * 100 <= 10 && AchievmentController.Instanse != null)
+        if ((Health / MAX_HEALTH) * 100 <= 10 && AchievmentController.Instanse != null)
         {
             AchievmentController.Instanse["SlipperyGuy"].SetValue(1);
         }
