@@ -400,8 +400,8 @@ public class Player : MonoBehaviour
         {
             // Spawns 2 units above the player's origin and throws it along the camera's forward
             // direction, plus a fixed offset.
-            GameObject Grenade = Instantiate(grenadePrefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.identity);
-            Grenade.GetComponent<Rigidbody>().AddForce(PlayerCam.transform.forward * 500 + grenadeAddForce);
+            GameObject grenade = Instantiate(grenadePrefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.identity);
+            grenade.GetComponent<Rigidbody>().AddForce(PlayerCam.transform.forward * 500 + grenadeAddForce);
             this.Grenade.CurrWeaponData.BulletCount--;
             this.Grenade.UpdateTextInfo();
         }
@@ -570,8 +570,7 @@ public class Player : MonoBehaviour
             // plays lastDamage.
             if (!damageSource.isPlaying)
             {
-                AudioClip clip = damageClip[UnityEngine.Random.Range(0, damageClip.Length)];
-                damageSource.clip = clip;
+                damageSource.clip = damageClip[UnityEngine.Random.Range(0, damageClip.Length)];
                 damageSource.Play();
             }
         }
@@ -661,8 +660,6 @@ public class Player : MonoBehaviour
             weapons[i].isUseCurrentWave = false;
         }
         GameController.TakingDamage = false;
-
-        return;
     }
 
     #region giftMode
